@@ -62,12 +62,12 @@ public class ServerAPIDATA
     [HideInInspector]
     public List<AvailableChannel> available_channele_Movie;
     [HideInInspector]
-    public List<AvailableChannel_Stream> available_channels_SeriesStream;
+    public List<AvailableChannel_Stream> available_channels_SeriesStream = new List<AvailableChannel_Stream>();
 
     [HideInInspector]
-    public List<Categories> categories_Seasons;
+    public List<Categories> categories_Seasons = new List<Categories>();
     [HideInInspector]
-    public List<Episode> available_episodes;
+    public List<Episode> available_episodes = new List<Episode>();
 
 
 }
@@ -139,27 +139,27 @@ public class APIhandler : MonoBehaviour
     [SerializeField]
     private string NETWORKURL;
     [SerializeField]
-    private string loginApi;
+    private string loginApi = "player_api.php?";
     [SerializeField]
-    private string channelApi;
+    private string channelApi = "player_api.php?";
     [SerializeField]
-    private string live_categories;
+    private string live_categories = "&action=get_live_categories";
     [SerializeField]
-    private string movie_categories;
+    private string movie_categories = "&action=get_vod_categories";
     [SerializeField]
-    private string series_categories;
+    private string series_categories = "&action=get_series_categories";
 
     [SerializeField]
-    private string live_StreamAPI;
+    private string live_StreamAPI = "&action=get_live_streams";
     [SerializeField]
-    private string movie_StreamAPI;
+    private string movie_StreamAPI = "&action=get_vod_streams";
     [SerializeField]
-    private string series_StreamAPI;
+    private string series_StreamAPI = "&action=get_series";
 
     [SerializeField]
     private string Movie_InfoAPI;
     [SerializeField]
-    private string Series_EpisodeAPI;
+    private string Series_EpisodeAPI = "&action=get_series_info&series_id=";
 
     [SerializeField]
     private string EPG_Api;

@@ -26,6 +26,7 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
     {
         this.channel = channel;
         movieName.text = this.channel.name;
+        StartCoroutine(GetSprite_MoviePoster(this.channel.stream_icon));
     }
     public void Init(AvailableChannel_Stream channel)
     {
