@@ -82,8 +82,9 @@ public static class Scene
         controller.logout = logout;
 
         GameObject error = Child(root, "Error", false);
-        Set(game.AddComponent<ErrorManager>(), "errorPanel", error);
-        Set(game.GetComponent<ErrorManager>(), "errorText", Label(error, ""));
+        ErrorManager errors = game.AddComponent<ErrorManager>();
+        Set(errors, "errorPanel", error);
+        Set(errors, "errorText", Label(error, ""));
         NewButton(error, "OK", () => error.SetActive(false));
 
         GameObject loading = Child(root, "Loader", false);

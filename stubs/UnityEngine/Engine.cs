@@ -235,12 +235,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -261,8 +256,8 @@ namespace UnityEngine
     public static class Engine
     {
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        public const float deltaTime = 1f / 60f;
-        public static float time { get; private set; }
+        const float deltaTime = 1f / 60f;
+        static float time;
 
         /// True while a Start is due or a coroutine waits.
         public static bool Busy

@@ -146,16 +146,12 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
     }
 
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -165,7 +161,7 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction
+    public class WaitForEndOfFrame
     {
     }
 
