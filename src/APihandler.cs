@@ -188,7 +188,7 @@ public class APIhandler : MonoBehaviour
             BaseURL = link;
            
 
-            string url = link + "/" + loginApi + "username=" + userName + "&password=" + userPassword;
+            string url = link + "/" + loginApi + "username=" + Uri.EscapeDataString(userName) + "&password=" + Uri.EscapeDataString(userPassword);
             using (WWW www = new WWW(url))
             {
                 yield return www;
@@ -284,6 +284,8 @@ public class APIhandler : MonoBehaviour
         WWWForm form = new WWWForm();
 
         BaseURL = baseUrl;
+        userName = Uri.EscapeDataString(userName);
+        userPassword = Uri.EscapeDataString(userPassword);
 
         string url_live_categories = BaseURL + "/" + channelApi + "username=" + userName + "&password=" + userPassword + live_categories;
         string url_movie_categories = BaseURL + "/" + channelApi + "username=" + userName + "&password=" + userPassword + movie_categories;
@@ -624,7 +626,7 @@ public class APIhandler : MonoBehaviour
 
         string link = CreateURL();
 
-        string url = link + "/" + loginApi + "username=" + GameController.Instance.CurrentUserData.user_info.username + "&password=" + GameController.Instance.CurrentUserData.user_info.password + "&action=get_vod_info&vod_id=" + streamId;
+        string url = link + "/" + loginApi + "username=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "&password=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "&action=get_vod_info&vod_id=" + streamId;
         using (WWW www = new WWW(url))
         {
             yield return www;
@@ -660,7 +662,7 @@ public class APIhandler : MonoBehaviour
 
         string link = CreateURL();
 
-        string url = link + "/" + loginApi + "username=" + GameController.Instance.CurrentUserData.user_info.username + "&password=" + GameController.Instance.CurrentUserData.user_info.password + Series_EpisodeAPI + seriesID;
+        string url = link + "/" + loginApi + "username=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "&password=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + Series_EpisodeAPI + seriesID;
         using (WWW www = new WWW(url))
         {
             yield return www;

@@ -69,6 +69,10 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
         {
             WWW www = new WWW(url);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                yield break;
+            }
             movieImage.sprite = Sprite.Create((www.texture as Texture2D), new Rect(0, 0, (www.texture as Texture2D).width, (www.texture as Texture2D).height), new Vector2(0, 0));
             movieImage.gameObject.SetActive(true);
 
@@ -179,11 +183,11 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
     {
         if (GameController.Instance.CurrentUserData.server_info.server_protocol == "http")
         {
-            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "."+ extension;
+            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "."+ extension;
         }
         else
         {
-            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "." + extension;
+            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "." + extension;
         }
     }
 }

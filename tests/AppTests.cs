@@ -69,7 +69,7 @@ public class AppTests : IDisposable
     void OpenDemo()
     {
         Start(false);
-        Login(url, "demo", "demo123", "Den");
+        Login(url, "demo", "demo#123", "Den");
         Click("OK");
         Click("Den");
     }
@@ -83,7 +83,7 @@ public class AppTests : IDisposable
     public void AddingAccountsShowsACardForEach()
     {
         Start(false);
-        Login(url, "demo", "demo123", "Den");
+        Login(url, "demo", "demo#123", "Den");
         string screen = Scene.Screen();
         Assert.Contains("User Added Successfully", screen);
         Assert.Contains("[1] Den | URL : 127.0.0.1 | Username : demo | Created at ", screen);
@@ -102,8 +102,8 @@ public class AppTests : IDisposable
         Start(false);
         string[][] refusals =
         {
-            new[] { url.Replace("http:", "https:"), "demo", "demo123", "Network error occurred! please try again" },
-            new[] { "http://127.0.0.1:" + FreePort(), "demo", "demo123", "Connection refused" },
+            new[] { url.Replace("http:", "https:"), "demo", "demo#123", "Network error occurred! please try again" },
+            new[] { "http://127.0.0.1:" + FreePort(), "demo", "demo#123", "Connection refused" },
             new[] { url, "demo", "wrong", "Invalid Username or Password ! please try again" },
             new[] { url, "expired", "expired123", "Your account status has expired!" },
             new[] { url, "disabled", "disabled123", "Your account is disabled, contact your reseller" }
@@ -123,7 +123,7 @@ public class AppTests : IDisposable
     {
         Start(false);
         Assert.Contains("URL:", Scene.Screen());
-        Login(url, "demo", "demo123", "Den");
+        Login(url, "demo", "demo#123", "Den");
         Start(false);
         string screen = Scene.Screen();
         Assert.Contains("[1] Den | URL : 127.0.0.1", screen);
@@ -134,7 +134,7 @@ public class AppTests : IDisposable
     public void OpeningAnAccountSavesItsChannelsByCategory()
     {
         Start(false);
-        Login(url, "demo", "demo123", "Den");
+        Login(url, "demo", "demo#123", "Den");
         Scene.Click(Find("Den"), PointerEventData.InputButton.Left);
         Assert.Contains("Loading...", Scene.Screen());
         Scene.Run();
@@ -157,13 +157,13 @@ public class AppTests : IDisposable
     public void ClientAppLoginOpensTheChannelsAndKeepsRememberMe()
     {
         Start(true);
-        Login(url, "demo", "demo123", "Den");
+        Login(url, "demo", "demo#123", "Den");
         Assert.Equal(0, PlayerPrefs.GetInt("PlayerLoginOnce"));
         Assert.Equal(4, DataHandler.GetChannelInfo()["demo"].categories_Movie.Count);
 
         Start(true);
         Click("Remember me");
-        Login(url, "demo", "demo123", "Den");
+        Login(url, "demo", "demo#123", "Den");
         Assert.Equal(1, PlayerPrefs.GetInt("PlayerLoginOnce"));
         Start(true);
         Assert.Contains("[1] Den | URL", Scene.Screen());
@@ -208,7 +208,7 @@ public class AppTests : IDisposable
         Click("SEASON 2");
         Click("New Boss");
         Assert.EndsWith("Office Days S02E01 New Boss" + Environment.NewLine, Scene.Screen());
-        Assert.Equal(url + "/series/demo/demo123/3003.mkv", GameController.Instance.vlcPlayer_Mov.VideoPaths[0]);
+        Assert.Equal(url + "/series/demo/demo%23123/3003.mkv", GameController.Instance.vlcPlayer_Mov.VideoPaths[0]);
         Assert.True(GameController.Instance.vlcPlayer_Mov.IsPlaying);
     }
 
@@ -225,6 +225,8 @@ public class AppTests : IDisposable
 
         panel.Stop();
         Click("Drama");
+        Assert.Contains("] Quiet House" + Environment.NewLine, Scene.Screen());
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "http127001" + port + "imagesquiet-housepng.png")));
         Click("Action");
         Assert.Contains("Night Run | (picture 2x2)", Scene.Screen());
     }

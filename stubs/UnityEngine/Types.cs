@@ -57,7 +57,7 @@ namespace UnityEngine
         /// Takes PNG bytes; its size is read from the PNG header. Nothing is decoded: no renderer draws here.
         public bool LoadImage(byte[] data)
         {
-            if (data.Length < 24)
+            if (data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
             {
                 return false;
             }
@@ -173,6 +173,8 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        // What the engine hands back for a download that is no picture: a small blank 8x8 stand-in
+        static readonly byte[] noPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAAAAADhZOFXAAAADklEQVR42mP4DwUMlDEA98A/wa9cD80AAAAASUVORK5CYII=");
         readonly Task<HttpResponseMessage> request;
         byte[] body;
 
@@ -200,7 +202,7 @@ namespace UnityEngine
 
         public byte[] bytes
         {
-            get { return body ??= request.Result.Content.ReadAsByteArrayAsync().Result; }
+            get { return body ??= request.IsFaulted ? new byte[0] : request.Result.Content.ReadAsByteArrayAsync().Result; }
         }
 
         public string text
@@ -213,7 +215,10 @@ namespace UnityEngine
             get
             {
                 Texture2D texture = new Texture2D(2, 2);
-                texture.LoadImage(bytes);
+                if (!texture.LoadImage(bytes))
+                {
+                    texture.LoadImage(noPicture);
+                }
                 return texture;
             }
         }
