@@ -69,7 +69,7 @@ public class AppTests : IDisposable
     void OpenDemo()
     {
         Start(false);
-        Login(url, "demo", "demo#123", "Den");
+        Login(url, "family", "home#2026", "Den");
         Click("OK");
         Click("Den");
     }
@@ -83,10 +83,10 @@ public class AppTests : IDisposable
     public void AddingAccountsShowsACardForEach()
     {
         Start(false);
-        Login(url, "demo", "demo#123", "Den");
+        Login(url, "family", "home#2026", "Den");
         string screen = Scene.Screen();
         Assert.Contains("User Added Successfully", screen);
-        Assert.Contains("[1] Den | URL : 127.0.0.1 | Username : demo | Created at ", screen);
+        Assert.Contains("[1] Den | URL : 127.0.0.1 | Username : family | Created at ", screen);
         Assert.Equal(1, PlayerPrefs.GetInt("PlayerLoginOnce"));
 
         Click("OK");
@@ -102,8 +102,8 @@ public class AppTests : IDisposable
         Start(false);
         string[][] refusals =
         {
-            new[] { url.Replace("http:", "https:"), "demo", "demo#123", "Network error occurred! please try again" },
-            new[] { "http://127.0.0.1:" + FreePort(), "demo", "demo#123", "Connection refused" },
+            new[] { url.Replace("http:", "https:"), "demo", "demo123", "Network error occurred! please try again" },
+            new[] { "http://127.0.0.1:" + FreePort(), "demo", "demo123", "Connection refused" },
             new[] { url, "demo", "wrong", "Invalid Username or Password ! please try again" },
             new[] { url, "expired", "expired123", "Your account status has expired!" },
             new[] { url, "disabled", "disabled123", "Your account is disabled, contact your reseller" }
@@ -123,7 +123,7 @@ public class AppTests : IDisposable
     {
         Start(false);
         Assert.Contains("URL:", Scene.Screen());
-        Login(url, "demo", "demo#123", "Den");
+        Login(url, "family", "home#2026", "Den");
         Start(false);
         string screen = Scene.Screen();
         Assert.Contains("[1] Den | URL : 127.0.0.1", screen);
@@ -134,13 +134,13 @@ public class AppTests : IDisposable
     public void OpeningAnAccountSavesItsChannelsByCategory()
     {
         Start(false);
-        Login(url, "demo", "demo#123", "Den");
+        Login(url, "family", "home#2026", "Den");
         Scene.Click(Find("Den"), PointerEventData.InputButton.Left);
         Assert.Contains("Loading...", Scene.Screen());
         Scene.Run();
         Assert.DoesNotContain("Loading...", Scene.Screen());
 
-        ServerAPIDATA saved = DataHandler.GetChannelInfo()["demo"];
+        ServerAPIDATA saved = DataHandler.GetChannelInfo()["family"];
         Assert.Equal(new[] { "FAVOURITES:", "News:City News", "UNCATEGORIES:Open Channel" }, Listed(saved.categories_LiveStream, c => c.channels, m => m.name));
         Assert.Equal(new[] { "FAVOURITES:Night Run", "Action:Night Run,Deep Sea", "Drama:Quiet House", "UNCATEGORIES:Lost Reel" }, Listed(saved.categories_Movie, c => c.channels, m => m.name));
         Assert.Equal(new[] { "FAVOURITES:", "Comedy:Office Days", "UNCATEGORIES:Far Roads" }, Listed(saved.categories_SeriesStream, c => c.series, s => s.name));
@@ -157,13 +157,13 @@ public class AppTests : IDisposable
     public void ClientAppLoginOpensTheChannelsAndKeepsRememberMe()
     {
         Start(true);
-        Login(url, "demo", "demo#123", "Den");
+        Login(url, "family", "home#2026", "Den");
         Assert.Equal(0, PlayerPrefs.GetInt("PlayerLoginOnce"));
-        Assert.Equal(4, DataHandler.GetChannelInfo()["demo"].categories_Movie.Count);
+        Assert.Equal(4, DataHandler.GetChannelInfo()["family"].categories_Movie.Count);
 
         Start(true);
         Click("Remember me");
-        Login(url, "demo", "demo#123", "Den");
+        Login(url, "family", "home#2026", "Den");
         Assert.Equal(1, PlayerPrefs.GetInt("PlayerLoginOnce"));
         Start(true);
         Assert.Contains("[1] Den | URL", Scene.Screen());
@@ -208,7 +208,7 @@ public class AppTests : IDisposable
         Click("SEASON 2");
         Click("New Boss");
         Assert.EndsWith("Office Days S02E01 New Boss" + Environment.NewLine, Scene.Screen());
-        Assert.Equal(url + "/series/demo/demo%23123/3003.mkv", GameController.Instance.vlcPlayer_Mov.VideoPaths[0]);
+        Assert.Equal(url + "/series/family/home%232026/3003.mkv", GameController.Instance.vlcPlayer_Mov.VideoPaths[0]);
         Assert.True(GameController.Instance.vlcPlayer_Mov.IsPlaying);
     }
 
