@@ -66,7 +66,7 @@ public class AppTests : IDisposable
         Click("Login");
     }
 
-    void OpenDemo()
+    void OpenAccount()
     {
         Start(false);
         Login(url, "family", "home#2026", "Den");
@@ -172,7 +172,7 @@ public class AppTests : IDisposable
     [Fact]
     public void DeletingAnAccountAsksThenRemovesItAndItsChannels()
     {
-        OpenDemo();
+        OpenAccount();
         Click("Den", PointerEventData.InputButton.Right);
         Click("Cancel");
         Assert.Contains("Den | URL", Scene.Screen());
@@ -187,7 +187,7 @@ public class AppTests : IDisposable
     [Fact]
     public void MoviePosterOpensTheMovieInfo()
     {
-        OpenDemo();
+        OpenAccount();
         Click("Movies");
         Click("Drama");
         Click("Quiet House");
@@ -198,7 +198,7 @@ public class AppTests : IDisposable
     [Fact]
     public void SeriesPosterLeadsToAnEpisodePlayed()
     {
-        OpenDemo();
+        OpenAccount();
         Click("Series");
         Click("Comedy");
         Click("Office Days");
@@ -215,7 +215,7 @@ public class AppTests : IDisposable
     [Fact]
     public void MoviePosterPictureIsSavedThenReadBack()
     {
-        OpenDemo();
+        OpenAccount();
         Click("Movies");
         Click("Action");
         Assert.Contains("Night Run | (picture 2x2)", Scene.Screen());

@@ -57,7 +57,7 @@ namespace UnityEngine
         /// Takes PNG bytes; its size is read from the PNG header. Nothing is decoded: no renderer draws here.
         public bool LoadImage(byte[] data)
         {
-            if (data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
+            if (data.Length < 24)
             {
                 return false;
             }
