@@ -178,7 +178,6 @@ public class APIhandler : MonoBehaviour
     }
     IEnumerator Login(string userName, string userPassword, string link, string nickName)
     {
-        WWWForm form = new WWWForm();
         if (link.Contains("https:") || link.Contains("https:"))
         {
             ErrorManager.Instance.showError("Network error occurred! please try again");
@@ -281,7 +280,6 @@ public class APIhandler : MonoBehaviour
     }
     IEnumerator ChannelAPI(string userName, string userPassword, string baseUrl)
     {
-        WWWForm form = new WWWForm();
 
         BaseURL = baseUrl;
         userName = Uri.EscapeDataString(userName);
@@ -622,7 +620,6 @@ public class APIhandler : MonoBehaviour
 
     public IEnumerator Movie_Info(string streamId)
     {
-        WWWForm form = new WWWForm();
 
         string link = CreateURL();
 
@@ -658,7 +655,6 @@ public class APIhandler : MonoBehaviour
     }
     public IEnumerator GetSeries_Channel(string seriesID, bool isEpisode)
     {
-        WWWForm form = new WWWForm();
 
         string link = CreateURL();
 

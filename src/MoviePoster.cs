@@ -64,7 +64,6 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
     IEnumerator GetSprite_MoviePoster(string url)
     {     
         yield return new WaitForSeconds(0.5f);
-        List<Sprite> moviePoster = new List<Sprite>();
         if (!(GetImagesFromResources(url)))
         {
             WWW www = new WWW(url);

@@ -165,10 +165,6 @@ namespace UnityEngine
     {
     }
 
-    public class WWWForm
-    {
-    }
-
     /// A real HTTP GET, started when it is made; a coroutine that yields it waits until it is done.
     public class WWW : CustomYieldInstruction, IDisposable
     {
