@@ -72,10 +72,10 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
             {
                 yield break;
             }
-            movieImage.sprite = Sprite.Create((www.texture as Texture2D), new Rect(0, 0, (www.texture as Texture2D).width, (www.texture as Texture2D).height), new Vector2(0, 0));
+            movieImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
             movieImage.gameObject.SetActive(true);
 
-            StartCoroutine(SaveImageInResources((www.texture as Texture2D), url));
+            StartCoroutine(SaveImageInResources(www.texture, url));
 
             yield return new WaitForSeconds(0f);
         }
