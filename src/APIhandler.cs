@@ -178,7 +178,7 @@ public class APIhandler : MonoBehaviour
     }
     IEnumerator Login(string userName, string userPassword, string link, string nickName)
     {
-        if (link.Contains("https:") || link.Contains("https:"))
+        if (link.Contains("https:"))
         {
             ErrorManager.Instance.showError("Network error occurred! please try again");
         }
