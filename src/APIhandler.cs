@@ -769,8 +769,8 @@ public class APIhandler : MonoBehaviour
         // set first episode in board  start
         if(GameController.Instance.CurrentUserChannels.available_episodes.Count > 0)
         {
-            GameController.Instance.currentEpisodes = GameController.Instance.CurrentUserChannels.available_episodes[0];
-            gameObject.GetComponent<SeriesInformation>().Seriesname_OnVlcPanel.text = GameController.Instance.currentEpisodes.title;
+            GameController.Instance.currentEpisode = GameController.Instance.CurrentUserChannels.available_episodes[0];
+            gameObject.GetComponent<SeriesInformation>().Seriesname_OnVlcPanel.text = GameController.Instance.currentEpisode.title;
             GameController.Instance.EpisodeIndex = 0;
         }
         // set first episode in board  end

@@ -11,7 +11,7 @@ public class GameController : MonoBehaviour
 
     public USERDATA CurrentUserData;
     public ServerAPIDATA CurrentUserChannels;
-    public Episode currentEpisodes;
+    public Episode currentEpisode;
     public int EpisodeIndex;
     public int MovieIndex;
     public AvailableChannel currentAvailableChannel;

@@ -11,7 +11,7 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
 
     private AvailableChannel channel;
     private AvailableChannel_Stream Streamchannel;
-    private Episode episodes;
+    private Episode episode;
     [SerializeField]
     private Text movieName;
     [SerializeField]
@@ -37,8 +37,8 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
     }
     public void Init(Episode channel)
     {
-        episodes = channel;
-        movieName.text = episodes.title;
+        episode = channel;
+        movieName.text = episode.title;
        
 
     }
@@ -167,13 +167,13 @@ public class MoviePoster : MonoBehaviour  ,IPointerEnterHandler, IPointerExitHan
             GameController.Instance.currentAvailableChannel_Stream =Streamchannel;
             GameController.Instance.CallSeriesInfo();
         }
-        else if (episodes != null)
+        else if (episode != null)
         {
-            GameController.Instance.EpisodeIndex= GameController.Instance.CurrentUserChannels.available_episodes.IndexOf(episodes);
-            GameController.Instance.currentEpisodes = episodes;
-            SeriesInformation.Instance.Seriesname_OnVlcPanel.text = episodes.title;
+            GameController.Instance.EpisodeIndex= GameController.Instance.CurrentUserChannels.available_episodes.IndexOf(episode);
+            GameController.Instance.currentEpisode = episode;
+            SeriesInformation.Instance.Seriesname_OnVlcPanel.text = episode.title;
             GameController.Instance.vlcPlayerObj_Mov.SetActive(true);
-            GameController.Instance.vlcPlayer_Mov.VideoPaths[0] = CreateLiveVideoURL(GameController.Instance.currentEpisodes.id.ToString(), "series", GameController.Instance.currentEpisodes.container_extension);
+            GameController.Instance.vlcPlayer_Mov.VideoPaths[0] = CreateLiveVideoURL(GameController.Instance.currentEpisode.id.ToString(), "series", GameController.Instance.currentEpisode.container_extension);
             GameController.Instance.vlcPlayer_Mov.Play();
         }
 
